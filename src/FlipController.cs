@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Extensions;
-using MakerTools;
 using UnityEngine.Events;
 
 /// <summary>

@@ -92,7 +92,7 @@ public class TimedBlockManager : IBlockManager{
 
         prevOffset = previousBlock.GetComponent<TextureScaler>().GetOffset();
 
-        activeBlock = Instantiate(blockPrefab);
+        activeBlock = GameObject.Instantiate(blockPrefab);
 
         activeBlock.GetComponent<Block>().PlaceBlock(selectedTopLeftTexture, 
             selectedTopRightTexture, 
@@ -231,7 +231,7 @@ public class TimedBlockManager : IBlockManager{
 
         prevOffset = previousBlock.GetComponent<TextureScaler>().GetOffset();
 
-        activeBlock = Instantiate(blockPrefab);
+        activeBlock = GameObject.Instantiate(blockPrefab);
 
         activeBlock.GetComponent<Block>().PlaceReviveBlock(selectedTopLeftTexture, 
             selectedTopRightTexture, 
@@ -276,6 +276,6 @@ public class TimedBlockManager : IBlockManager{
 
     public void OnTimedOut()
     {
-        Destroy(activeBlock);
+        GameObject.Destroy(activeBlock);
     }
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using JalreTo;
-using UnityEngine.UI;
 
 public class TimedGameManager : GameManager 
 {

@@ -6,9 +6,6 @@ namespace GooglePlayGames
     using GooglePlayGames.BasicApi;
     using GooglePlayGames.BasicApi.Events;
     using GooglePlayGames.BasicApi.Multiplayer;
-    using GooglePlayGames.BasicApi.Quests;
-    using GooglePlayGames.BasicApi.SavedGame;
-    using GooglePlayGames.BasicApi.Video;
     using GooglePlayGames.Native;
 
     /// <summary>
