@@ -144,7 +144,7 @@ public class FlipBlock : MonoBehaviour
 
         // This uses the last block's y as the z position, unlike PlaceBlock, which keeps the
         // block's own z.
-        gameObject.transform.position = new Vector3 (lastBlockTransform.transform.position.x, height + gameObject.transform.localScale.y, lastBlockTransform.transform.position.y);
+        gameObject.transform.position = new Vector3 (lastBlockTransform.transform.position.x, height, lastBlockTransform.transform.position.y);
 
         startPosition = gameObject.transform.position;
 
