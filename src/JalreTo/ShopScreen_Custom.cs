@@ -127,6 +127,7 @@ namespace JalreTo {
             Character c = CharacterManager.instance.getCharacter(charId);
 			bool owned = CharacterManager.instance.isOwned(c);
 			if (owned) {
+				getShopItem(c).SaveNotification();
 				select(c);
 			} else {
                 StartCoroutine(SetSkinPreview(c));

@@ -142,6 +142,12 @@ namespace JalreTo
                 }
                 else
                 {
+                    // Continuing closes what the lost screen showed, such as rush's time-out.
+                    Popup open = PopupManager.instance.getCurrentPopup();
+                    if (open != null)
+                    {
+                        open.onClose();
+                    }
                     game.revive();
                 }
             }
