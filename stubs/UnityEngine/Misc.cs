@@ -47,15 +47,13 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6,
     }
 
-    // Messages go to Console.Error, and only when verbose, so the host's stdout stays clean.
     public static class Debug
     {
-        public static bool verbose;
-
-        public static void Log(object message) { if (verbose) Console.Error.WriteLine(message); }
+        // Unity's console is the standard error stream here, apart from what the player sees.
+        public static void Log(object message) => Console.Error.WriteLine(message);
         public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message) { if (verbose) Console.Error.WriteLine("Warning: " + message); }
-        public static void LogError(object message) { if (verbose) Console.Error.WriteLine("Error: " + message); }
+        public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
+        public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
         public static void LogError(object message, Object context) => LogError(message);
 
         // Lines show only in the editor's scene view, which does not exist here: nothing is drawn.
