@@ -2,8 +2,6 @@
 // src/GooglePlayGames and src/Com name. They are empty: nothing in the game uses them.
 // PendingResult<R> has no constraint: Result is declared by the fragments, which this assembly cannot see.
 
-namespace GooglePlayGames.Native { }
-
 namespace GooglePlayGames.Native.PInvoke
 {
     public class PlatformConfiguration { }

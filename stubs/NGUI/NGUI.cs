@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+    public enum Pivot { TopLeft, Top }
 
     public Color color = Color.white;
     public int width = 100;
@@ -71,7 +71,7 @@ public class UIGrid : MonoBehaviour
         int perLine = maxPerLine > 0 ? maxPerLine : children.Count;
         int columns = Mathf.Min(perLine, children.Count), rows = (children.Count + perLine - 1) / perLine;
         int p = (int)pivot;
-        // Column of the pivot enum: 0 left, 1 centre, 2 right; row: 0 top, 1 middle, 2 bottom.
+        // Pivot values in NGUI's 3 x 3 order: column p % 3 (0 left, 1 centre), row p / 3 (0 top).
         float shiftX = (p % 3) * 0.5f * (columns - 1) * cellWidth, shiftY = (p / 3) * 0.5f * (rows - 1) * cellHeight;
         for (int i = 0; i < children.Count; i++)
             children[i].localPosition = new Vector3((i % perLine) * cellWidth - shiftX, -(i / perLine) * cellHeight + shiftY,
@@ -104,8 +104,6 @@ public abstract class UITweener : MonoBehaviour
         Sample(0f);
     }
 
-    public void PlayForward() { enabled = true; }
-
     protected abstract void Sample(float f);
 }
 
@@ -133,23 +131,17 @@ public class UIEventTrigger : MonoBehaviour
 // A method of a target called by name with the values of its parameters (one per method parameter).
 public class EventDelegate
 {
-    public delegate void Callback();
-
     public class Parameter
     {
         public object value;
 
         public Parameter() { }
         public Parameter(Object obj) { value = obj; }
-        public Parameter(object value) { this.value = value; }
     }
 
     public Parameter[] parameters = new Parameter[0];
     readonly MonoBehaviour target;
     readonly MethodInfo method;
-    readonly Callback callback;
-
-    public EventDelegate(Callback call) { callback = call; }
 
     public EventDelegate(MonoBehaviour target, string methodName)
     {
@@ -164,11 +156,6 @@ public class EventDelegate
     // Returns false when there is nothing to call (destroyed target or unknown method).
     public bool Execute()
     {
-        if (callback != null)
-        {
-            callback();
-            return true;
-        }
         if (method == null || !target) return false;
         object[] args = parameters.Select(p => p?.value).ToArray();
         method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
@@ -192,16 +179,7 @@ public static class NGUITools
     // A copy of prefab under parent, at the parent's origin, unrotated and at scale one.
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        return Attach(parent, Object.Instantiate(prefab));
-    }
-
-    public static GameObject AddChild(GameObject parent)
-    {
-        return Attach(parent, new GameObject());
-    }
-
-    static GameObject Attach(GameObject parent, GameObject go)
-    {
+        GameObject go = Object.Instantiate(prefab);
         Transform t = go.transform;
         t.parent = parent.transform;
         t.localPosition = Vector3.zero;

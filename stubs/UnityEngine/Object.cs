@@ -26,13 +26,12 @@ namespace UnityEngine
 
         public override string ToString() => destroyed ? "null" : name + " (" + GetType().FullName + ")";
 
-        public static T Instantiate<T>(T original) where T : Object => EngineHost.Clone(original, null, false, default, default);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => EngineHost.Clone(original, parent, false, default, default);
+        public static T Instantiate<T>(T original) where T : Object => EngineHost.Clone(original, false, default, default);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => EngineHost.Clone(original, null, true, position, rotation);
+            => EngineHost.Clone(original, true, position, rotation);
 
-        public static void Destroy(Object obj, float t = 0f) => EngineHost.Destroy(obj, t);
+        public static void Destroy(Object obj) => EngineHost.Destroy(obj);
 
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -42,12 +41,7 @@ namespace UnityEngine
                         if (c is T t) return t;
             return null;
         }
-
-        // Copy of a plain asset (material, scriptable object...) for Instantiate.
-        internal virtual Object CloneObject() => (Object)MemberwiseClone();
     }
-
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
     public sealed class GameObject : Object
     {
@@ -94,54 +88,33 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        // The first T on this object or below it, among active objects only.
+        public T GetComponentInChildren<T>()
         {
-            if (!includeInactive && !activeInHierarchy) return default;
+            if (!activeInHierarchy) return default;
             T found = GetComponent<T>();
             if (found != null) return found;
             foreach (Transform child in transform.children)
             {
-                found = child.gameObject.GetComponentInChildren<T>(includeInactive);
+                found = child.gameObject.GetComponentInChildren<T>();
                 if (found != null) return found;
             }
             return default;
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T AddComponent<T>() where T : Component
         {
-            List<T> list = new List<T>();
-            Collect(list, includeInactive);
-            return list.ToArray();
-        }
-
-        void Collect<T>(List<T> list, bool includeInactive)
-        {
-            if (!includeInactive && !activeInHierarchy) return;
-            list.AddRange(components.OfType<T>());
-            foreach (Transform child in transform.children) child.gameObject.Collect(list, includeInactive);
-        }
-
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-
-        public Component AddComponent(Type type)
-        {
-            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (needed != null && GetComponent(needed) == null) AddComponent(needed);
-            Component c = (Component)Activator.CreateInstance(type, true);
+            T c = (T)Activator.CreateInstance(typeof(T), true);
             c.owner = this;
             components.Add(c);
             EngineHost.Attached(c);
             return c;
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
         // Calls the method on every MonoBehaviour of this (active) object, with or without the value.
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value = null)
         {
             if (!activeInHierarchy) return;
             bool received = false;
@@ -152,7 +125,7 @@ namespace UnityEngine
                 received = true;
                 m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { value }, null);
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
     }
@@ -171,14 +144,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
-        public T[] GetComponents<T>() => owner.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName, SendMessageOptions options) => owner.SendMessage(methodName, null, options);
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-            => owner.SendMessage(methodName, value, options);
 
         // Engine components react to their object becoming active or inactive, and to each frame.
         internal virtual void OnActivation(bool active) { }
@@ -209,9 +174,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time);
         public void CancelInvoke() => EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
-        public void CancelInvoke(string methodName) => EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method.Name == methodName);
-        public bool IsInvoking() => EngineHost.invokes.Any(i => ReferenceEquals(i.owner, this));
-        public bool IsInvoking(string methodName) => EngineHost.invokes.Any(i => ReferenceEquals(i.owner, this) && i.method.Name == methodName);
 
         // Runs the routine to its first yield at once; the frame loop resumes it.
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -237,19 +199,16 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -264,7 +223,7 @@ namespace UnityEngine
     {
         internal sealed class Invocation { internal MonoBehaviour owner; internal MethodInfo method; internal double due; }
 
-        enum Msg { Awake, OnEnable, OnDisable, Start, Update, LateUpdate, OnDestroy }
+        enum Msg { Awake, OnEnable, OnDisable, Start, Update, LateUpdate }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -272,11 +231,12 @@ namespace UnityEngine
         static readonly List<GameObject> assets = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<MonoBehaviour> sceneQueue = new List<MonoBehaviour>();
-        static readonly List<(Object obj, double due)> destroyQueue = new List<(Object, double)>();
+        static readonly List<Object> destroyQueue = new List<Object>();
         static readonly Dictionary<Type, MethodInfo[]> lifecycle = new Dictionary<Type, MethodInfo[]>();
         static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
         const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         const double Eps = 1e-6;
+        const float FrameTime = 1f / 60f;
         static bool loading;
         static int frame;
 
@@ -298,7 +258,6 @@ namespace UnityEngine
             Resources.registry.Clear();
             Social.reported.Clear();
             Application.screenshots.Clear();
-            AudioListener.volume = 1f;
         }
 
         public static void BeginScene() => loading = true;
@@ -335,13 +294,13 @@ namespace UnityEngine
         public static void PressMouseButton(int button) => Input.pendingMouse.Add(button);
         public static void PressKey(KeyCode key) => Input.pendingKeys.Add(key);
 
-        public static void Run(float seconds, float dt = 1f / 60f)
+        public static void Run(float seconds)
         {
-            int steps = (int)Math.Ceiling(seconds / dt - Eps);
-            for (int i = 0; i < steps; i++) Step(dt);
+            int steps = (int)Math.Ceiling(seconds / FrameTime - Eps);
+            for (int i = 0; i < steps; i++) Step();
         }
 
-        public static void Step(float dt = 1f / 60f)
+        public static void Step(float dt = FrameTime)
         {
             frame++;
             Time.deltaTime = dt;
@@ -362,12 +321,11 @@ namespace UnityEngine
                 foreach (GameObject go in objects.ToArray())
                     if (go.activeInHierarchy)
                         for (int i = 0; i < go.components.Count; i++) go.components[i].Tick(dt);
-                foreach ((Object obj, double due) entry in destroyQueue.ToArray())
-                    if (entry.due <= Time.now + Eps)
-                    {
-                        destroyQueue.Remove(entry);
-                        DestroyNow(entry.obj);
-                    }
+                foreach (Object obj in destroyQueue.ToArray())
+                {
+                    destroyQueue.Remove(obj);
+                    DestroyNow(obj);
+                }
             }
             finally
             {
@@ -453,7 +411,7 @@ namespace UnityEngine
             Type type = mb.GetType();
             if (!lifecycle.TryGetValue(type, out MethodInfo[] ms))
             {
-                ms = new MethodInfo[7];
+                ms = new MethodInfo[6];
                 for (int i = 0; i < ms.Length; i++)
                     for (Type t = type; t != null && t != typeof(MonoBehaviour) && ms[i] == null; t = t.BaseType)
                         ms[i] = t.GetMethod(((Msg)i).ToString(), Declared, null, Type.EmptyTypes, null);
@@ -550,10 +508,11 @@ namespace UnityEngine
             return list;
         }
 
-        internal static void Destroy(Object obj, float delay)
+        // Objects are destroyed at the end of the frame.
+        internal static void Destroy(Object obj)
         {
             if (obj is null || obj.destroyed) return;
-            destroyQueue.Add((obj, Time.now + delay));
+            destroyQueue.Add(obj);
         }
 
         static void DestroyNow(Object obj)
@@ -563,9 +522,6 @@ namespace UnityEngine
             {
                 if (go.activeInHierarchy) Deactivate(go);
                 List<GameObject> all = Subtree(go);
-                foreach (GameObject g in all)
-                    foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToArray())
-                        if (mb.awoken) Call(mb, Msg.OnDestroy);
                 go.transform.parent?.children.Remove(go.transform);
                 foreach (GameObject g in all)
                 {
@@ -579,11 +535,7 @@ namespace UnityEngine
                 Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
             else if (obj is Component c)
             {
-                if (c is MonoBehaviour mb)
-                {
-                    if (mb.enableCalled) { mb.enableCalled = false; Call(mb, Msg.OnDisable); }
-                    if (mb.awoken) Call(mb, Msg.OnDestroy);
-                }
+                if (c is MonoBehaviour mb && mb.enableCalled) { mb.enableCalled = false; Call(mb, Msg.OnDisable); }
                 c.gameObject.components.Remove(c);
                 Forget(c);
                 c.destroyed = true;
@@ -601,22 +553,17 @@ namespace UnityEngine
             mb.StopAllCoroutines();
         }
 
-        // Instantiate: a deep copy of the hierarchy; fields are copied as the contract says, then Awake/OnEnable.
-        internal static T Clone<T>(T original, Transform parent, bool placed, Vector3 position, Quaternion rotation) where T : Object
+        // Instantiate: a deep copy of the hierarchy of a game object or a component's object (the game
+        // instantiates nothing else); fields are copied as the contract says, then Awake/OnEnable.
+        internal static T Clone<T>(T original, bool placed, Vector3 position, Quaternion rotation) where T : Object
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source is null)
-            {
-                Object copy = original.CloneObject();
-                copy.name = original.name + "(Clone)";
-                return (T)copy;
-            }
+            GameObject source = original as GameObject ?? (original as Component)?.gameObject
+                ?? throw new ArgumentException("Only game objects and components can be instantiated here.");
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             List<(Component from, Component to)> pairs = new List<(Component, Component)>();
             GameObject root = CopyObject(source, map, pairs);
             root.name = source.name + "(Clone)";
-            if (!(parent is null)) root.transform.SetParent(parent, false);
             if (placed)
             {
                 root.transform.position = position;
@@ -650,7 +597,7 @@ namespace UnityEngine
             return copy;
         }
 
-        // Scripts: public and [SerializeField] fields; engine components: all their state fields.
+        // Scripts: public fields; engine components: all their state fields.
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
             for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
@@ -659,7 +606,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(Declared))
                 {
                     if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !Copyable(f.FieldType)) continue;
-                    if (!engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
+                    if (!engine && !f.IsPublic) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map));
                 }
             }

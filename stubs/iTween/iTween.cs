@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, easeInCubic, easeOutCubic, easeOutExpo, easeOutBounce, easeInOutSine }
+    public enum EaseType { linear, easeInCubic, easeOutCubic, easeOutExpo, easeOutBounce }
 
     enum Kind { Value, Move, Scale, Shake }
 
@@ -18,7 +18,6 @@ public class iTween : MonoBehaviour
     Quaternion shakeStart;
     bool started, hasFrom, done;
     string onUpdate, onComplete;
-    GameObject onUpdateTarget, onCompleteTarget;
 
     public static Hashtable Hash(params object[] args)
     {
@@ -42,7 +41,6 @@ public class iTween : MonoBehaviour
         tween.fromValue = Convert.ToSingle(a["from"]);
         tween.toValue = Convert.ToSingle(a["to"]);
         tween.onUpdate = Get<string>(a, "onupdate", null);
-        tween.onUpdateTarget = Get(a, "onupdatetarget", target);
     }
 
     public static void MoveTo(GameObject target, Vector3 position, float time)
@@ -115,7 +113,6 @@ public class iTween : MonoBehaviour
         tween.delay = GetFloat(a, "delay", 0f);
         tween.easeType = Get(a, "easetype", EaseType.easeOutExpo);
         tween.onComplete = Get<string>(a, "oncomplete", null);
-        tween.onCompleteTarget = Get(a, "oncompletetarget", target);
         return tween;
     }
 
@@ -135,7 +132,7 @@ public class iTween : MonoBehaviour
         Apply(Ease(easeType, t), t >= 1f);
         if (t < 1f) return;
         Finish();
-        if (onComplete != null && onCompleteTarget) onCompleteTarget.SendMessage(onComplete);
+        if (onComplete != null) gameObject.SendMessage(onComplete);
     }
 
     void Apply(float e, bool end)
@@ -144,7 +141,7 @@ public class iTween : MonoBehaviour
         {
             case Kind.Value:
                 float value = end ? toValue : fromValue + (toValue - fromValue) * e;
-                if (onUpdate != null && onUpdateTarget) onUpdateTarget.SendMessage(onUpdate, value);
+                if (onUpdate != null) gameObject.SendMessage(onUpdate, value);
                 break;
             case Kind.Move: transform.position = end ? to : from + (to - from) * e; break;
             case Kind.Scale: transform.localScale = end ? to : from + (to - from) * e; break;
@@ -170,7 +167,6 @@ public class iTween : MonoBehaviour
             case EaseType.easeInCubic: return t * t * t;
             case EaseType.easeOutCubic: return 1f - (1f - t) * (1f - t) * (1f - t);
             case EaseType.easeOutExpo: return 1f - Mathf.Pow(2f, -10f * t);
-            case EaseType.easeInOutSine: return (1f - Mathf.Cos(Mathf.PI * t)) / 2f;
             case EaseType.easeOutBounce:
                 if (t < 1f / 2.75f) return 7.5625f * t * t;
                 if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
