@@ -71,6 +71,8 @@ namespace UnityEngine
                 localRot = worldRot;
                 localScl = worldScale;
             }
+            // A child put under a prefab asset is part of that asset.
+            if (!(newParent is null) && newParent.gameObject.isAsset && !gameObject.isAsset) EngineHost.MakeAsset(gameObject);
             EngineHost.ActivationChanged(gameObject, wasActive);
         }
 
