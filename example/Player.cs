@@ -106,7 +106,12 @@ public class Player
         parts.Add("popup " + (popup != null ? popup.name : "none"));
         IBlockManager blocks = GameManager.instance.blockManager;
         parts.Add("tower " + Number(blocks.currentHeight) + ", top " + BlockText(blocks.activeBlock));
+        if (HighscoreMarker.instance.gameObject.activeSelf)
+        {
+            parts.Add("best marker " + HighscoreMarker.instance.label.text + " at " + Number(HighscoreMarker.instance.transform.position.y));
+        }
         parts.Add(GameManager.instance.currentChar.displayName + " " + WeatherRandomizer.WeatherState);
+        parts.Add("background " + Background.instance.background_renderer.material.mainTexture.name);
         GameObject shop = GameObject.Find("ShopScreen");
         if (shop != null)
         {
@@ -135,7 +140,7 @@ public class Player
             }
             animator.firedTriggers.Clear();
         }
-        if (sounds.Count > 0)
+        if (sounds.Count > 0 && source.volume > 0)
         {
             parts.Add("sounds: " + string.Join(" ", sounds));
         }

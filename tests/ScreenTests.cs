@@ -1,3 +1,4 @@
+using System.IO;
 using JalreTo;
 using UnityEngine;
 using Xunit;
@@ -53,6 +54,8 @@ public class ScreenTests
         Assert.Equal(0f, Volume);
         Assert.Contains("top button ButtonSquareSoundsON", player.Run("click Button_Sound"));
         Assert.Equal(1f, Volume);
+        player.Run("click Button_Sound");
+        Assert.DoesNotContain("sounds:", player.Run("play"));
     }
 
     [Fact]
@@ -64,6 +67,38 @@ public class ScreenTests
         Assert.Equal(1f, Volume);
         player.Run("play");
         Assert.Contains("popup none", player.Run("click GemButton"));
+    }
+
+    [Fact]
+    public void TheSavedGameIsThereAtTheNextStartWithTheSameFolder()
+    {
+        EngineHost.saveFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        try
+        {
+            Player player = Play.Start("rush", "play", "click Button_Close", "wait 1");
+            Play.DropAt(player, 0f);
+            player.Run("wait 15");
+            player.Run("home");
+            SaveGameSystem.instance.addCoins(120);
+            player.Run("shop");
+            player.Run("click 002.brick");
+            player.Run("wait 0.3");
+            player.Run("click Button_Buy");
+            player.Run("click Button_Sound");
+
+            player = Play.Start("rush");
+            string seen = player.Run("wait 2");
+            Assert.Contains("START_SCREEN | score 0 | BEST: 1 | gems 20 |", seen);
+            Assert.Contains("Brick", seen);
+            Assert.Contains("001.wooden LOCKED 50, 002.brick SELECTED", player.Run("shop"));
+            player.Run("click Button_Back");
+            Assert.Contains("popup none", player.Run("play"));
+        }
+        finally
+        {
+            Directory.Delete(EngineHost.saveFolder, true);
+            EngineHost.saveFolder = null;
+        }
     }
 
     [Fact]

@@ -48,13 +48,23 @@ namespace UnityEngine
     }
 
     // Kept in memory; a key holds one type of value, as in Unity.
+    // Kept in the file "prefs" in EngineHost.saveFolder, read on first use and written on every SetInt.
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
+        const string File = "prefs";
+        static Dictionary<string, object> prefs;
 
-        public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static void SetInt(string key, int value) => prefs[key] = value;
-        public static void DeleteAll() => prefs.Clear();
+        static Dictionary<string, object> Prefs => prefs ?? (prefs = EngineHost.ReadSave(File));
+
+        public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+
+        public static void SetInt(string key, int value)
+        {
+            Prefs[key] = value;
+            EngineHost.WriteSave(File, prefs);
+        }
+
+        internal static void Forget() => prefs = null;
     }
 
     // Assets the host registered with EngineHost.RegisterResource.

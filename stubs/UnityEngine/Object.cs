@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -253,11 +254,37 @@ namespace UnityEngine
             frame = 0;
             Time.now = 0; Time.deltaTime = 0f;
             Input.Clear();
-            PlayerPrefs.DeleteAll();
-            ES2.Clear();
+            PlayerPrefs.Forget();
+            ES2.Forget();
             Resources.registry.Clear();
             Social.reported.Clear();
             Application.screenshots.Clear();
+        }
+
+        // The folder where PlayerPrefs and ES2 keep their files; with none, they are kept in memory
+        // and a scene load empties them.
+        public static string saveFolder;
+
+        // A save file holds one "name=value" line for each int or bool.
+        internal static Dictionary<string, object> ReadSave(string file)
+        {
+            Dictionary<string, object> values = new Dictionary<string, object>();
+            string path = saveFolder != null ? Path.Combine(saveFolder, file) : null;
+            if (path == null || !File.Exists(path)) return values;
+            foreach (string line in File.ReadAllLines(path))
+            {
+                int at = line.IndexOf('=');
+                string value = line.Substring(at + 1);
+                values[line.Substring(0, at)] = int.TryParse(value, out int number) ? (object)number : bool.Parse(value);
+            }
+            return values;
+        }
+
+        internal static void WriteSave(string file, Dictionary<string, object> values)
+        {
+            if (saveFolder == null) return;
+            Directory.CreateDirectory(saveFolder);
+            File.WriteAllLines(Path.Combine(saveFolder, file), values.Select(v => v.Key + "=" + v.Value));
         }
 
         public static void BeginScene() => loading = true;
