@@ -47,8 +47,8 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
-    // Kept in memory; a key holds one type of value, as in Unity.
-    // Kept in the file "prefs" in EngineHost.saveFolder, read on first use and written on every SetInt.
+    // Kept in the file "prefs" in EngineHost.saveFolder, read on first use and written on every
+    // SetInt; a key holds one type of value, as in Unity.
     public static class PlayerPrefs
     {
         const string File = "prefs";
