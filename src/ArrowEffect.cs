@@ -73,7 +73,7 @@ public class ArrowEffect : MonoBehaviour {
 				void TurnOffTransparency() {
 					// Second half of the pulse: fades from 1 back to 0 over 0.4 s once the 0.3 s
 					// fade-in from PositionArrows ends.
-					iTween.ValueTo(gameObject, iTween.Hash("from", 1.0f, "to", 0.0f, "time", 0.4f, "easytype", iTween.EaseType.easeOutCubic, "onupdate", "UpdateTransparency"));
+					iTween.ValueTo(gameObject, iTween.Hash("from", 1.0f, "to", 0.0f, "time", 0.4f, "easetype", iTween.EaseType.easeOutCubic, "onupdate", "UpdateTransparency"));
 				}
 
 				public void ResetArrows() {
@@ -125,7 +125,7 @@ public class ArrowEffect : MonoBehaviour {
 								WestTarget = new Vector3(ArrowWest.transform.position.x - 0.25f, ArrowWest.transform.position.y,
 								                         ArrowWest.transform.position.z + 0.25f);
 
-								iTween.ValueTo(gameObject, iTween.Hash("from", 0.0f, "to", 1.0f, "time", 0.3f, "easytype", iTween.EaseType.easeInCubic, "onupdate", "UpdateTransparency", "oncomplete", "TurnOffTransparency"));
+								iTween.ValueTo(gameObject, iTween.Hash("from", 0.0f, "to", 1.0f, "time", 0.3f, "easetype", iTween.EaseType.easeInCubic, "onupdate", "UpdateTransparency", "oncomplete", "TurnOffTransparency"));
 								StartCoroutine(ShootArrows(NorthTarget, EastTarget, SouthTarget, WestTarget));
 				}
 
@@ -163,14 +163,14 @@ public class ArrowEffect : MonoBehaviour {
 				IEnumerator ShootArrows(Vector3 north, Vector3 east, Vector3 south, Vector3 west) {
 								// A short delay so the fade-in has begun before the arrows move.
 								yield return new WaitForSeconds(0.1f);
-						iTween.MoveTo(ArrowNorth, iTween.Hash("position", north, "time", arrowAnimTime, "easytype", iTween.EaseType.easeOutCubic));
-						iTween.MoveTo(ArrowEast, iTween.Hash("position", east, "time", arrowAnimTime, "easytype", iTween.EaseType.easeOutCubic));
-						iTween.MoveTo(ArrowSouth, iTween.Hash("position", south, "time", arrowAnimTime, "easytype", iTween.EaseType.easeOutCubic));
-						iTween.MoveTo(ArrowWest, iTween.Hash("position", west, "time", arrowAnimTime, "easytype", iTween.EaseType.easeOutCubic));
+						iTween.MoveTo(ArrowNorth, iTween.Hash("position", north, "time", arrowAnimTime, "easetype", iTween.EaseType.easeOutCubic));
+						iTween.MoveTo(ArrowEast, iTween.Hash("position", east, "time", arrowAnimTime, "easetype", iTween.EaseType.easeOutCubic));
+						iTween.MoveTo(ArrowSouth, iTween.Hash("position", south, "time", arrowAnimTime, "easetype", iTween.EaseType.easeOutCubic));
+						iTween.MoveTo(ArrowWest, iTween.Hash("position", west, "time", arrowAnimTime, "easetype", iTween.EaseType.easeOutCubic));
 
-						iTween.ScaleTo(ArrowNorth, iTween.Hash("scale", Vector3.one, "time", arrowAnimTime, "easytype", iTween.EaseType.easeOutExpo));
-						iTween.ScaleTo(ArrowEast, iTween.Hash("scale", Vector3.one, "time", arrowAnimTime, "easytype", iTween.EaseType.easeOutExpo));
-						iTween.ScaleTo(ArrowSouth, iTween.Hash("scale", Vector3.one, "time", arrowAnimTime, "easytype", iTween.EaseType.easeOutExpo));
-						iTween.ScaleTo(ArrowWest, iTween.Hash("scale", Vector3.one, "time", arrowAnimTime, "easytype", iTween.EaseType.easeOutExpo));
+						iTween.ScaleTo(ArrowNorth, iTween.Hash("scale", Vector3.one, "time", arrowAnimTime, "easetype", iTween.EaseType.easeOutExpo));
+						iTween.ScaleTo(ArrowEast, iTween.Hash("scale", Vector3.one, "time", arrowAnimTime, "easetype", iTween.EaseType.easeOutExpo));
+						iTween.ScaleTo(ArrowSouth, iTween.Hash("scale", Vector3.one, "time", arrowAnimTime, "easetype", iTween.EaseType.easeOutExpo));
+						iTween.ScaleTo(ArrowWest, iTween.Hash("scale", Vector3.one, "time", arrowAnimTime, "easetype", iTween.EaseType.easeOutExpo));
 				}
 }

@@ -146,6 +146,7 @@ public class BlockManager : IBlockManager {
             }
             else
             {
+                perfects = 0;
                 AudioManager.instance.OnBlockNotPerfect();
                 ComboManager.instance.OnNotPerfect();
                 AchievementManager.instance.OnNotPerfect();

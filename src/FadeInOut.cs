@@ -15,7 +15,7 @@ public class FadeInOut : MonoBehaviour
 		renderer = GetComponent<Renderer>();
 		// Fades _Transparency from 0 to 1 over 0.3 s, then TurnOffTransparency fades it back over
 		// 0.4 s.
-		iTween.ValueTo(gameObject, iTween.Hash("from",0f,"to",1f,"time",0.3f,"easytype",iTween.EaseType.easeInCubic,"onupdate","UpdateTransparency", "oncomplete", "TurnOffTransparency"));	
+		iTween.ValueTo(gameObject, iTween.Hash("from",0f,"to",1f,"time",0.3f,"easetype",iTween.EaseType.easeInCubic,"onupdate","UpdateTransparency", "oncomplete", "TurnOffTransparency"));	
 	}
 
 	float UpdateTransparency(float t)
@@ -26,7 +26,7 @@ public class FadeInOut : MonoBehaviour
 
 	void TurnOffTransparency()
 	{
-		iTween.ValueTo(gameObject, iTween.Hash("from",1f,"to",0f,"time",0.4f,"easytype",iTween.EaseType.easeOutCubic,"onupdate","UpdateTransparency"));	
+		iTween.ValueTo(gameObject, iTween.Hash("from",1f,"to",0f,"time",0.4f,"easetype",iTween.EaseType.easeOutCubic,"onupdate","UpdateTransparency"));	
 	}
 
 	void SetSize()

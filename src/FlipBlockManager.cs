@@ -109,7 +109,7 @@ public class FlipBlockManager : IBlockManager
 			if(usedBlockState==FlipBlock.UsedBlockState.PERFECT_FIT)
 			{
 				perfects++;
-				// Every third perfect since the last reset or growth widens the block below.
+				// Every third perfect in a row widens the block below.
 				if(perfects>=3)
 				{
 					perfects = 0;
@@ -122,6 +122,7 @@ public class FlipBlockManager : IBlockManager
 			}
 			else
 			{
+				perfects = 0;
 				AudioManager.instance.OnBlockNotPerfect();
 				ComboManager.instance.OnNotPerfect();
 				AchievementManager.instance.OnNotPerfect();

@@ -74,8 +74,8 @@ public class FlipController : MonoBehaviour
     public Sprite twoGem;
 
     /// <summary>
-    /// Not cleared by a miss or by reset, so every third perfect fit overall, not only consecutive
-    /// ones, grows the lower block.
+    /// Cleared by an imperfect landing and by reset, so only every third perfect fit in a row grows
+    /// the lower block.
     /// </summary>
     private byte perfects = 0;
 
@@ -119,6 +119,7 @@ public class FlipController : MonoBehaviour
         currentHeight = 0f;
         blockFell = false;
         perfectStreak = 0;
+        perfects = 0;
 
         this.blockSpeed = startBlockSpeed;
 
@@ -179,15 +180,18 @@ public class FlipController : MonoBehaviour
         // Runs before input, so a tap only starts turning the block on the next frame.
         CheckRotation();
 
-        if (Input.GetMouseButtonDown(0))
+        // A block that is already falling, or has fallen and waits for the restart, ignores taps.
+        if (Input.GetMouseButtonDown(0) && activeBlock.blockState != FlipBlock.BlockState.FALLING)
         {
             rotate = true;
             activeBlock.blockState = FlipBlock.BlockState.ANIMATION;
         }
 
-        // Escape restarts at once, with no delay as on a fall.
+        // Escape restarts at once, with no delay as on a fall, and cancels a restart already
+        // scheduled by a fall.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
+            CancelInvoke();
             reset();
             play();
         }
@@ -427,6 +431,7 @@ public class FlipController : MonoBehaviour
                 }
                 // Any imperfect landing ends the streak. Drop only plays if a combo was on screen.
                 perfectStreak = 0;
+                perfects = 0;
             }           
             currentHeight += _BlockHeight;
             SpawnBlock(_isLeft);

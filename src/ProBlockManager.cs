@@ -115,6 +115,7 @@ public class ProBlockManager : IBlockManager
 
         if (usedBlockState == ProBlock.UsedBlockState.FELL)
         {
+            perfects = 0;
             CameraController.instance.OnBlockFell();
         }
         else

@@ -41,12 +41,13 @@ public class PropSpawner : MonoBehaviour
 
     public void resetAll()
     {
-        // Walks backwards so the list index stays valid; the list itself is not cleared, so
-        // destroyed entries stay in it.
+        // Walks backwards so the list index stays valid, then clears the list so no destroyed
+        // entry stays in it.
         for (int i = activePrefabs.Count - 1; i > -1; i--)
         {
             Destroy(activePrefabs[i].gameObject);
         }
+        activePrefabs.Clear();
     }
 
     public void SpawnProp(GameObject area)

@@ -31,10 +31,10 @@ public class SmoothMoveTo : MonoBehaviour
 	{
 		if (isMoving)
 		{
-			// The time runs from 0 and is clamped at 1, so a speed below 1 never reaches the end
-			// point.
-			if (movementTime < 1f) { movementTime += Time.deltaTime; }
-			else { movementTime = 1f; }
+			// The time runs from 0 until the slower axis reaches the end point, e.g. 2 s for a
+			// speed of 0.5.
+			if (movementTime * Mathf.Min(x_speed, y_speed) < 1f) { movementTime += Time.deltaTime; }
+			else { movementTime = 1f / Mathf.Min(x_speed, y_speed); }
 
 			// z uses the x speed, so x and z always move together.
 			transform.position = new Vector3(Mathf.SmoothStep (movementStartPos.x, movementEndPos.x, movementTime * x_speed),
@@ -53,8 +53,8 @@ public class SmoothMoveTo : MonoBehaviour
 
 		if (isResizing)
 		{
-			if (resizeTime < 1f) { resizeTime += Time.deltaTime; }
-			else { resizeTime = 1f; }
+			if (resizeTime * resizeSpeed < 1f) { resizeTime += Time.deltaTime; }
+			else { resizeTime = 1f / resizeSpeed; }
 
 			cam.orthographicSize = Mathf.SmoothStep (resizeStart, resizeEnd, resizeTime * resizeSpeed);
 

@@ -96,7 +96,7 @@ public class TextureScaler : MonoBehaviour {
 
             float currentTextScale = _renderer.materials[2].mainTextureScale.x;
 
-            _renderer.materials[2].mainTextureOffset = new Vector2((originalTextOffset + (normalizedDistance * sign)) * currentTextScale, 0f);
+            _renderer.materials[2].mainTextureOffset = new Vector2(originalTextOffset + (normalizedDistance * sign) * currentTextScale, 0f);
         }
 
         

@@ -137,8 +137,8 @@ public class TimedBlockManager : IBlockManager{
             if(usedBlockState == Block.UsedBlockState.PERFECT_FIT)
             {
                 perfects++;
-                // Every third perfect drop resets the count and widens the last block, and the
-                // grown area then becomes the prop area.
+                // Every third perfect drop in a row resets the count and widens the last block, and
+                // the grown area then becomes the prop area.
                 if (perfects >= 3)
                 {
                     perfects = 0;
@@ -155,6 +155,7 @@ public class TimedBlockManager : IBlockManager{
             }
             else
             {
+                perfects = 0;
                 AudioManager.instance.OnBlockNotPerfect();
                 ComboManager.instance.OnNotPerfect();
 

@@ -133,6 +133,12 @@ public class ClassicTests
         p.Run("play");
         p.Run("wait 1");
         Assert.Equal(5.8f, cam.orthographicSize, 3);
+        var smooth = cam.GetComponent<SmoothMoveTo>();
+        bool moved = false, resized = false;
+        smooth.Move(cam.transform.position, Vector3.one, () => moved = true, 0.5f, 0.5f);
+        smooth.Resize(7f, 0.5f, () => resized = true);
+        p.Run("wait 2.5");
+        Assert.True(moved && resized && cam.transform.position == Vector3.one && cam.orthographicSize == 7f);
     }
 
     [Theory]
@@ -202,6 +208,27 @@ public class ClassicTests
         Assert.Equal(new[] { 1.5f, 1.5f }, new[] { second.max.x, fifth.max.z });
         Same(new Vector3(-2.25f, 1.875f, 0f), GameObject.Find("Prop 1x3(Clone)").transform.position);
         Same(new Vector3(0f, 4.125f, -2.25f), GameObject.Find("Prop 3x1(Clone)").transform.position);
+    }
+
+    [Theory]
+    [InlineData("classic")]
+    [InlineData("rush")]
+    [InlineData("flip")]
+    [InlineData("pro")]
+    public void AnImperfectDropRestartsTheCountOfPerfectsInARow(string mode)
+    {
+        var p = Play.Start(mode, "play", "click Button_Close");
+        foreach (var at in new[] { 0f, 0f, mode == "pro" ? 0.6f : 0.25f })
+        {
+            Play.DropAt(p, at);
+            p.Run("wait 0.6");
+        }
+        if (mode == "pro") foreach (var c in new[] { "wait 4", "play" }) p.Run(c);
+        var below = Below;
+        var size = Box(below).size;
+        Play.DropAt(p, 0f);
+        p.Run("wait 0.6");
+        Same(size, Box(below).size);
     }
 
     [Theory]

@@ -105,6 +105,7 @@ public class ScreenTests
     public void TheShopSellsALockedCharacterThroughThePreviewAndSelectsAnOwnedOne()
     {
         Player player = AfterTutorial("shop");
+        Assert.Equal(UIWidget.Pivot.Top, IShopScreen.instance.transform.Find("Scroller/Grid").GetComponent<UIGrid>().pivot);
         Assert.Contains("shop: 000.classic SELECTED, 001.wooden LOCKED 50, 002.brick LOCKED 100, 003.glass LOCKED 250, 004.golden LOCKED 500, 005.social LOCKED FREE, 006.skyscraper LOCKEDACHIEVEMENT, 007.xmas LOCKED 100, 008.haunted LOCKED 300", player.Describe());
         SaveGameSystem.instance.addCoins(60);
         Assert.Contains("popup none", player.Run("click 001.wooden"));
@@ -171,6 +172,7 @@ public class ScreenTests
     [InlineData(ShopItem_Custom.State.UNLOCKED, ShopItem_Custom.State.SELECTED, false, true, true)]
     [InlineData(ShopItem_Custom.State.LOCKEDACHIEVEMENT, ShopItem_Custom.State.UNLOCKEDACHIEVEMENT, false, false, true)]
     [InlineData(ShopItem_Custom.State.DISABLED, ShopItem_Custom.State.LOCKED, false, false, true)]
+    [InlineData(ShopItem_Custom.State.DISABLED, ShopItem_Custom.State.UNLOCKED, false, false, true)]
     public void SetStateShowsTickAndColliderAndPlaysBoughtParticlesOnlyLeavingLockedForAnOwnedState(ShopItem_Custom.State from, ShopItem_Custom.State to, bool plays, bool tick, bool clickable)
     {
         AfterTutorial("shop");
@@ -183,6 +185,7 @@ public class ScreenTests
         Assert.Equal(tick, item.transform.Find("Sprite_Selected").gameObject.activeSelf);
         Assert.Equal(clickable, item.GetComponent<BoxCollider>().enabled);
         Assert.Equal(to, item.state);
+        Assert.Equal(to == ShopItem_Custom.State.DISABLED ? Color.gray : Color.white, item.texture.color);
     }
 
     [Fact]

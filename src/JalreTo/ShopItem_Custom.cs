@@ -52,6 +52,7 @@ namespace JalreTo {
                 GetComponent<BoxCollider>().enabled = true;
                 selectedTick.SetActive(false);
                 lockSprite.gameObject.SetActive(false);
+                texture.color = Color.white;
                 break;
 
             case State.UNLOCKED:
@@ -59,6 +60,9 @@ namespace JalreTo {
                 selectedTick.SetActive(false);
 
                 Color c = button.color;
+                c.a = 1.0f;
+                button.color = c;
+                texture.color = Color.white;
                 priceText.gameObject.SetActive(false);
                 icon.gameObject.SetActive(false);
                 lockSprite.gameObject.SetActive(false);
@@ -97,6 +101,7 @@ namespace JalreTo {
 				priceText.gameObject.SetActive(false);
 				icon.gameObject.SetActive(false);
 				lockSprite.gameObject.SetActive(true);
+				texture.color = Color.white;
 				UpdateNotification();
                 break;
 
@@ -106,6 +111,7 @@ namespace JalreTo {
 				priceText.gameObject.SetActive(false);
 				icon.gameObject.SetActive(false);
 				lockSprite.gameObject.SetActive(false);
+				texture.color = Color.white;
 
                 // This runs only on the change from LOCKEDACHIEVEMENT. Deleting the seen flag
                 // makes a newly unlocked achievement item show its notification again.

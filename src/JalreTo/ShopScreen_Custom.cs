@@ -240,7 +240,7 @@ namespace JalreTo {
             charGrid.enabled = true;
 
             // With fewer than 4 rows, scrolling is turned off.
-            int lines = Mathf.CeilToInt((charGrid.GetChildList().Count + 1) / charGrid.maxPerLine);
+            int lines = Mathf.CeilToInt((charGrid.GetChildList().Count + 1) / (float)charGrid.maxPerLine);
             if (lines < 4) {
                 scrollView.enabled = false;
             } else {
