@@ -47,12 +47,13 @@ namespace JalreTo {
         /// and the achievement notification check both compare against it.
         /// </summary>
         public void setState(State newState) {
+            // Only DISABLED greys the texture; every other state shows it white.
+            texture.color = Color.white;
             switch (newState) {
             case State.LOCKED:
                 GetComponent<BoxCollider>().enabled = true;
                 selectedTick.SetActive(false);
                 lockSprite.gameObject.SetActive(false);
-                texture.color = Color.white;
                 break;
 
             case State.UNLOCKED:
@@ -62,7 +63,6 @@ namespace JalreTo {
                 Color c = button.color;
                 c.a = 1.0f;
                 button.color = c;
-                texture.color = Color.white;
                 priceText.gameObject.SetActive(false);
                 icon.gameObject.SetActive(false);
                 lockSprite.gameObject.SetActive(false);
@@ -101,7 +101,6 @@ namespace JalreTo {
 				priceText.gameObject.SetActive(false);
 				icon.gameObject.SetActive(false);
 				lockSprite.gameObject.SetActive(true);
-				texture.color = Color.white;
 				UpdateNotification();
                 break;
 
@@ -111,7 +110,6 @@ namespace JalreTo {
 				priceText.gameObject.SetActive(false);
 				icon.gameObject.SetActive(false);
 				lockSprite.gameObject.SetActive(false);
-				texture.color = Color.white;
 
                 // This runs only on the change from LOCKEDACHIEVEMENT. Deleting the seen flag
                 // makes a newly unlocked achievement item show its notification again.
