@@ -77,9 +77,9 @@ public class FlipBlockManager : IBlockManager
 		}
 		prevOffset = previousBlock.GetComponent<TextureScaler>().GetOffset();
 
-		activeBlock = (GameObject)GameObject.Instantiate(blockPrefab);
+		activeBlock = GameObject.Instantiate(blockPrefab);
 		activeBlock.GetComponent<FlipBlock>().PlaceBlock(previousBlock.transform,previousBlock.GetComponent<FlipBlock>().blockPoints,blockSpeed,_isLeft);
-		activeBlock.GetComponent<TextureScaler>().SetInitialOffset((float)prevOffset.x,(float)prevOffset.y,isLeft);
+		activeBlock.GetComponent<TextureScaler>().SetInitialOffset(prevOffset.x,prevOffset.y,isLeft);
 		// Sides alternate with each spawn, and the speed rises by speedIncreaseRate each time.
 		_isLeft = !_isLeft;
 		blockSpeed +=  speedIncreaseRate;
@@ -190,10 +190,10 @@ public class FlipBlockManager : IBlockManager
 	{
 		activeBlock.GetComponent<FlipBlock>().SetState(FlipBlock.BlockState.DISABLED);
 		prevOffset = previousBlock.GetComponent<TextureScaler>().GetOffset();
-		activeBlock = (GameObject)GameObject.Instantiate(blockPrefab);
+		activeBlock = GameObject.Instantiate(blockPrefab);
 		activeBlock.GetComponent<FlipBlock>().PlaceReviveBlock(currentHeight,startingBase.transform,previousBlock.GetComponent<FlipBlock>().blockPoints,blockSpeed,isLeft);
 		activeBlock.name = "ReviveBLock";
-		activeBlock.GetComponent<TextureScaler>().SetInitialOffset((float)prevOffset.x,(float)prevOffset.y,isLeft);
+		activeBlock.GetComponent<TextureScaler>().SetInitialOffset(prevOffset.x,prevOffset.y,isLeft);
 		currentHeight = activeBlock.transform.position.y+_BlockHeight;
 		activeBlock.GetComponent<FlipBlock>().GetPoints();
 		_isLeft = !_isLeft;

@@ -247,7 +247,7 @@ public class FlipController : MonoBehaviour
             firstBlock = false;
             previousBlock = startingBase;
             previousBlock.GetPoints();
-            activeBlock = Instantiate(blockPrefab) as FlipBlock;
+            activeBlock = Instantiate(blockPrefab);
             activeBlock.GetComponent<TextureScaler>().SetInitialOffset(0, 0, isLeft);
         }
         else
@@ -255,7 +255,7 @@ public class FlipController : MonoBehaviour
             activeBlock.SetState(FlipBlock.BlockState.DISABLED);
             previousBlock = activeBlock;
             prevOffset = previousBlock.GetComponent<TextureScaler>().GetOffset();
-            activeBlock = Instantiate(blockPrefab) as FlipBlock;
+            activeBlock = Instantiate(blockPrefab);
             activeBlock.GetComponent<TextureScaler>().SetInitialOffset(prevOffset.x, prevOffset.y, _isLeft);
         }
         if (_isLeft)
@@ -291,7 +291,7 @@ public class FlipController : MonoBehaviour
         previousBlock.GetPoints();
         prevOffset = previousBlock.GetComponent<TextureScaler>().GetOffset();
 
-        activeBlock = Instantiate(blockPrefab) as FlipBlock;
+        activeBlock = Instantiate(blockPrefab);
         activeBlock.PlaceReviveBlock(currentHeight, startingBase.transform, previousBlock.blockPoints, blockSpeed, isLeft);
         activeBlock.transform.position = new Vector3(0, currentHeight, 0);
         activeBlock.name = "ReviveBLock";

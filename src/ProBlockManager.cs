@@ -147,7 +147,7 @@ public class ProBlockManager : IBlockManager
                 return;
             }
             // Height rises by one block height only after a successful placement.
-            currentHeight = currentHeight += _BlockHeight;
+            currentHeight += _BlockHeight;
             SpawnBlock(_isLeft);
         }
 
@@ -169,7 +169,7 @@ public class ProBlockManager : IBlockManager
         Vector3 beforeStepScale = lastBlockScale;
         lastBlockScale.x *= 1.5f;
         //aux variables to avoid wrong calcs
-        Vector3 beforeStepPosition = previousBlock.transform.position; ;
+        Vector3 beforeStepPosition = previousBlock.transform.position;
         Vector3 lastBlockPosition;
         if (_isLeft)
         {

@@ -59,9 +59,7 @@ public class TextureScaler : MonoBehaviour {
             _renderer = GetComponent<Renderer>();
         }
 
-        Vector2 offset = new Vector2(_renderer.materials[0].mainTextureOffset.x, _renderer.materials[0].mainTextureOffset.y);
-
-        return offset;
+        return _renderer.materials[0].mainTextureOffset;
     }
 
     public void SetOffset(float removedLength, bool setOffset = false)

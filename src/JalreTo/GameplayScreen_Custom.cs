@@ -76,8 +76,7 @@ namespace JalreTo
             // (fraction 1/3) shows 14.
             if (Time.time - coinsSetTime < TIME_TO_SET_COINS)
             {
-                int previous 
-                     ;
+                int previous;
                 // A label that is not a number counts as 0.
                 if (!int.TryParse(coinsLabel.text, out previous))
                     previous = 0;
@@ -290,10 +289,6 @@ namespace JalreTo
 
 		protected override void onCoinsUpdate(int coins)
 		{
-
-            int previous;
-            if (!int.TryParse(coinsLabel.text, out previous))
-                previous = 0;
 
             settingCoins = true;
             coinsSetTime = Time.time;

@@ -75,7 +75,6 @@ namespace JalreTo {
                 Color c2 = button.color;
                 c2.a = 1.0f;
                 button.color = c2;
-                texture.color = Color.white;
 
                 // Resetting restarts the tick tweens each time the item becomes selected.
                 selectedTick.GetComponent<TweenScale>().enabled = true;

@@ -234,7 +234,7 @@ namespace JalreTo {
                 EventDelegate.Add(eventTrigger.onClick, ed);
 
                 // This first state depends only on ownership. onShow sets the full state later.
-                itemCharacter.GetComponent<ShopItem_Custom>().setState(CharacterManager.instance.isOwned(c) ? ShopItem_Custom.State.UNLOCKED : ShopItem_Custom.State.LOCKED);
+                itemCharacter.setState(CharacterManager.instance.isOwned(c) ? ShopItem_Custom.State.UNLOCKED : ShopItem_Custom.State.LOCKED);
             }
             Destroy(uiCharacter);
             charGrid.enabled = true;
