@@ -192,16 +192,16 @@ public class BlockManager : IBlockManager {
 
         previousBlock.GetComponent<Block>().GetPoints();
 
-        GameObject runwayAdd;
+        GameObject propArea;
         if (_isLeft)
         {
             // _isLeft has already flipped for the next block, so this picks the ledge case on the
             // side the block widened.
-            runwayAdd = actualBlock.CheckForProp(previousBlock.GetComponent<Block>().blockPoints, actualBlock.blockPoints, 3);
+            propArea = actualBlock.CheckForProp(previousBlock.GetComponent<Block>().blockPoints, actualBlock.blockPoints, 3);
         }
         else
         {
-            runwayAdd = actualBlock.CheckForProp(previousBlock.GetComponent<Block>().blockPoints, actualBlock.blockPoints, 1);
+            propArea = actualBlock.CheckForProp(previousBlock.GetComponent<Block>().blockPoints, actualBlock.blockPoints, 1);
         }
 
         previousBlock.transform.position = originalPosition;
@@ -210,7 +210,7 @@ public class BlockManager : IBlockManager {
         iTween.ScaleTo(previousBlock, newScale, 0.3f);
         iTween.MoveTo(previousBlock, position, 0.3f);
 
-        return runwayAdd;
+        return propArea;
     }
 
     void SpawnRevive(bool isLeft)

@@ -452,23 +452,23 @@ public class FlipController : MonoBehaviour
     private GameObject GrowLastBlock(FlipBlock actualBlock)
     {
         Vector3 scale = previousBlock.transform.localScale;
-        Vector3 scaleMax = scale;
+        Vector3 oldScale = scale;
         Vector3 oldPos = previousBlock.transform.position;
         scale.x *= 1.5f;
 
-        Vector3 tempPos;
+        Vector3 newPos;
 
         if (_isLeft)
         {
-            tempPos = previousBlock.transform.position + previousBlock.transform.right * scaleMax.x / 4;
+            newPos = previousBlock.transform.position + previousBlock.transform.right * oldScale.x / 4;
         }
         else
         {
-            tempPos = previousBlock.transform.position - previousBlock.transform.right * scaleMax.x / 4;
+            newPos = previousBlock.transform.position - previousBlock.transform.right * oldScale.x / 4;
         }
         // The final size is applied briefly so GetPoints and CheckForProp see the grown block. It
         // is then restored and tweened there over 0.3 seconds.
-        previousBlock.transform.position = tempPos;
+        previousBlock.transform.position = newPos;
         previousBlock.transform.localScale = scale;
 
         previousBlock.GetPoints();
@@ -484,9 +484,9 @@ public class FlipController : MonoBehaviour
             spawnableArea = actualBlock.CheckForProp(previousBlock.blockPoints, actualBlock.blockPoints, 1);
         }
         previousBlock.transform.position = oldPos;
-        previousBlock.transform.localScale = scaleMax;
+        previousBlock.transform.localScale = oldScale;
         iTween.ScaleTo(previousBlock.gameObject, scale, 0.3f);
-        iTween.MoveTo(previousBlock.gameObject, tempPos, 0.3f);
+        iTween.MoveTo(previousBlock.gameObject, newPos, 0.3f);
 
         return spawnableArea;
     }

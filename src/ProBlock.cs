@@ -240,43 +240,43 @@ public class ProBlock : MonoBehaviour
     }
 
     /// <summary>
-    /// isPointVar is the largest centre offset that still overlaps: half the previous size plus
+    /// maxDelta is the largest centre offset that still overlaps: half the previous size plus
     /// half this size on the slide axis. With sizes 3 and 3, any offset up to 3 lands.
     /// </summary>
     public void CheckBlockPosition(bool isRevive)
     {
-        float isPointVar;
-        float during;
+        float maxDelta;
+        float delta;
 
         if (isRevive)
         {
             //são fits mesmo assim
-            isPointVar = 1;
+            maxDelta = 1;
             if (_isLeft == true)
             {
-                during = blockPoints.BottomCenter.z - previousBlockPoints.TopCenter.z;
+                delta = blockPoints.BottomCenter.z - previousBlockPoints.TopCenter.z;
             }
             else
             {
-                during = blockPoints.BottomCenter.x - previousBlockPoints.TopCenter.x;
+                delta = blockPoints.BottomCenter.x - previousBlockPoints.TopCenter.x;
             }
         }
         else
         {
             if (_isLeft == true)
             {
-                isPointVar = previousBlockPoints.Size.z / 2 + blockPoints.Size.z / 2;
-                during = blockPoints.BottomCenter.z - previousBlockPoints.TopCenter.z;
+                maxDelta = previousBlockPoints.Size.z / 2 + blockPoints.Size.z / 2;
+                delta = blockPoints.BottomCenter.z - previousBlockPoints.TopCenter.z;
             }
             else
             {
-                isPointVar = previousBlockPoints.Size.x / 2 + blockPoints.Size.x / 2;
-                during = blockPoints.BottomCenter.x - previousBlockPoints.TopCenter.x;
+                maxDelta = previousBlockPoints.Size.x / 2 + blockPoints.Size.x / 2;
+                delta = blockPoints.BottomCenter.x - previousBlockPoints.TopCenter.x;
             }
         }
         // Offset larger than the combined half-sizes means no overlap; physics is turned on so the
         // block drops away, except for a starting base.
-        if (Mathf.Abs(during) > isPointVar)
+        if (Mathf.Abs(delta) > maxDelta)
         {
             _RB.velocity = Vector3.zero;
             if (blockState != BlockState.STARTING_BASE)
@@ -288,7 +288,7 @@ public class ProBlock : MonoBehaviour
             usedBlockState = UsedBlockState.FELL;
         }
 
-        else if (Mathf.Abs(during) <= 0.25f && blockPoints.Size.z > 0.25f || isRevive)
+        else if (Mathf.Abs(delta) <= 0.25f && blockPoints.Size.z > 0.25f || isRevive)
         {
             transform.position = new Vector3(previousBlockPoints.TopCenter.x, transform.position.y, previousBlockPoints.TopCenter.z);
             Border.SetActive(true);

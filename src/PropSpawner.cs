@@ -130,9 +130,9 @@ public class PropSpawner : MonoBehaviour
             // With no matching set (for example a side under one unit) a procedural module is
             // built, registered and animated here, and null tells SpawnProp not to instantiate
             // anything more.
-            GameObject tmp = SpawnProceduralModule(area);
-            activePrefabs.Add(tmp);
-            AnimateProp(tmp, area);
+            GameObject proceduralModule = SpawnProceduralModule(area);
+            activePrefabs.Add(proceduralModule);
+            AnimateProp(proceduralModule, area);
             return null;
         }
     }
